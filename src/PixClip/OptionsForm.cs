@@ -776,6 +776,8 @@ namespace PixClip
 			this.tbShortcutOpenCanvasKey.Text = "Z";
 			this.tbShortcutOpenCanvasKey.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
 			this.tbShortcutOpenCanvasKey.TextChanged += new System.EventHandler(this.tbShortcutOpenCanvasKey_TextChanged);
+			this.tbShortcutOpenCanvasKey.Enter += new System.EventHandler(this.tbKeyboardShortcutKey_Enter);
+			this.tbShortcutOpenCanvasKey.Click += new System.EventHandler(this.tbKeyboardShortcutKey_Click);
 			// 
 			// lblShortcutOpenCanvasPlus
 			// 
