@@ -223,6 +223,8 @@ namespace PixClip
 		// does a series of things to hide the about form
 		public void HideAboutForm()
 		{
+			// A fade-in still under way would stop the timer before the fade-out ran.
+			bOpening = false;
 			bClosing = true;
 			tmrRefresh.Start();
 		}

@@ -1343,6 +1343,8 @@ namespace PixClip
 		public void HideOptionsForm()
 		{
 			// The tick handler fades the form out and then closes it.
+			// A fade-in still under way would stop the timer before the fade-out ran.
+			bOpening = false;
 			bClosing = true;
 			tmrRefresh.Start();
 		}
