@@ -1,0 +1,113 @@
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace PixClip.Tests
+{
+	public class FormsTests
+	{
+		private const string sRunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
+
+		private static T Control<T>(Form form, string name)
+		{
+			return App.Field<T>(form, name);
+		}
+
+		[Fact]
+		public void AboutShowsVersionAndAuthorAndCloses()
+		{
+			using (App app = new App())
+			{
+				app.Click("mnitShowAbout");
+				Form frmAbout = app.Get<Form>("frmAbout");
+				Assert.True(app.On(() => frmAbout.Visible));
+				Assert.Equal("Version: v0.04a", app.On(() => Control<Label>(frmAbout, "lblVersion").Text));
+				Assert.Equal("John Sample", app.On(() => Control<Label>(frmAbout, "lblAuthor").Text));
+				Assert.False(app.TrayMenuBack);
+
+				app.On(() => Control<Button>(frmAbout, "btClose").PerformClick());
+				Assert.False(app.Form.bAboutFormVisible);
+				Assert.True(app.TrayMenuBack);
+				App.WaitFor(() => app.On(() => frmAbout.IsDisposed));
+			}
+		}
+
+		[Fact]
+		public void OptionsAreSavedAndLoadedBack()
+		{
+			using (App app = new App())
+			{
+				app.Click("mnitShowOptions");
+				Form frmOptions = app.Get<Form>("frmOptions");
+				app.On(() =>
+				{
+					HScrollBar trkOpacity = Control<HScrollBar>(frmOptions, "trkOpacity");
+					trkOpacity.Value = 40;
+					frmOptions.GetType().GetMethod("trkOpacity_Scroll", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+						.Invoke(frmOptions, new object[] { trkOpacity, new ScrollEventArgs(ScrollEventType.EndScroll, 40) });
+					HScrollBar trkImageQuality = Control<HScrollBar>(frmOptions, "trkImageQuality");
+					trkImageQuality.Value = 60;
+					frmOptions.GetType().GetMethod("trkImageQuality_Scroll", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+						.Invoke(frmOptions, new object[] { trkImageQuality, new ScrollEventArgs(ScrollEventType.EndScroll, 60) });
+					Control<ComboBox>(frmOptions, "cmbTiffCompressionMethod").SelectedItem = "CCITT4";
+					Control<NumericUpDown>(frmOptions, "nudDelayedCaptureTime").Value = 9;
+					Control<TextBox>(frmOptions, "tbFileNamePrefix").Text = "shot";
+					Control<ComboBox>(frmOptions, "cmbFileNameProperty").SelectedIndex = 4;
+					Control<TextBox>(frmOptions, "tbFileNameSuffix").Text = "_b";
+					Control<CheckBox>(frmOptions, "cbUseShortcutOpenCanvas").Checked = true;
+					Control<ComboBox>(frmOptions, "cmbShortcutOpenCanvasModifier").SelectedItem = "Control";
+					Control<TextBox>(frmOptions, "tbShortcutOpenCanvasKey").Text = "Q";
+					// Clearing the key box keeps the key.
+					Control<TextBox>(frmOptions, "tbShortcutOpenCanvasKey").Text = "";
+					Control<TextBox>(frmOptions, "tbShortcutRecaptureLastKey").Text = "7";
+				});
+				Assert.Equal("shot320x240_b.jpg", app.On(() => Control<Label>(frmOptions, "lblFileNameExample").Text));
+				Assert.Equal(Keys.Q, app.Form.kShortcutOpenCanvasKey);
+
+				// A click in the key box selects its key, ready to be typed over.
+				Assert.Equal(1, app.On(() =>
+				{
+					TextBox tbKey = Control<TextBox>(frmOptions, "tbShortcutOpenCanvasKey");
+					tbKey.Text = "Q";
+					tbKey.Select(0, 0);
+					typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+						.Invoke(tbKey, new object[] { System.EventArgs.Empty });
+					return tbKey.SelectionLength;
+				}));
+
+				app.On(() => Control<Button>(frmOptions, "btClose").PerformClick());
+				Assert.True(app.TrayMenuBack);
+				App.WaitFor(() => app.On(() => frmOptions.IsDisposed));
+				RegistryKey rkeyPrefs = Registry.CurrentUser.OpenSubKey(@"Software\PixClip");
+				Assert.Equal(40, rkeyPrefs.GetValue("CanvasOpacity"));
+				Assert.Equal("Q", rkeyPrefs.GetValue("KeyboardShortcutKey"));
+				Assert.Equal("7", rkeyPrefs.GetValue("ShortcutRecaptureLastKey"));
+			}
+			using (App app = new App(keepOptions: true))
+			{
+				MainForm frm = app.Form;
+				Assert.Equal(new object[] { 40, 60, "CCITT4", 9, "shot", 4, "_b", true, KeyModifiers.Control, Keys.Q, Keys.D7 },
+					new object[] { frm.iCanvasOpacity, frm.iImageQuality, frm.sTiffCompressionType, frm.iDelayedCaptureTime,
+						frm.sFileNamePrefix, frm.iFileNameProperty, frm.sFileNameSuffix, frm.bUseShortcutOpenCanvas,
+						frm.kmShortcutOpenCanvasModifier, frm.kShortcutOpenCanvasKey, frm.kShortcutRecaptureLastKey });
+			}
+		}
+
+		[Fact]
+		public void RunOnStartupWritesAndRemovesTheRunValue()
+		{
+			using (App app = new App())
+			{
+				app.Click("mnitShowOptions");
+				Form frmOptions = app.Get<Form>("frmOptions");
+				CheckBox cbRunOnStartup = app.On(() => Control<CheckBox>(frmOptions, "cbRunOnStartup"));
+				Assert.True(app.On(() => cbRunOnStartup.Checked));
+
+				app.On(() => cbRunOnStartup.Checked = false);
+				Assert.Null(Registry.CurrentUser.OpenSubKey(sRunKey).GetValue("PixClip"));
+				app.On(() => cbRunOnStartup.Checked = true);
+				Assert.Equal(Application.ExecutablePath, Registry.CurrentUser.OpenSubKey(sRunKey).GetValue("PixClip"));
+			}
+		}
+	}
+}
