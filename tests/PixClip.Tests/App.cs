@@ -52,7 +52,7 @@ namespace PixClip.Tests
 			});
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.Start();
-			loaded.WaitOne(30000);
+			Assert.True(loaded.WaitOne(30000), "MainForm did not load");
 			Assert.Null(failure);
 			Form = form;
 			// Once shown, the form hides itself on its first focus and its first tick.

@@ -114,9 +114,9 @@ namespace PixClip.Tests
 				Assert.True(app.On(() => frmCounter.Visible));
 				App.WaitFor(() => app.On(() => frmCounter.IsDisposed));
 				Assert.Null(app.Get<Bitmap>("bmpClip"));
-				App.WaitFor(() => app.Get<Bitmap>("bmpClip") != null);
+				// The clip's last step gives the tray menu back.
+				App.WaitFor(() => app.TrayMenuBack);
 				SameColour(Color.Red, app.Get<Bitmap>("bmpClip").GetPixel(30, 20));
-				Assert.True(app.TrayMenuBack);
 			}
 		}
 	}
