@@ -1,3 +1,5 @@
+using System;
+using System.ComponentModel;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -31,6 +33,17 @@ namespace PixClip.Tests
 				App.WaitFor(() => app.Closed);
 			}
 			Assert.Equal(7, Registry.CurrentUser.OpenSubKey(@"Software\PixClip").GetValue("DelayedCaptureTime"));
+		}
+
+		[Fact]
+		public void BrowserItemsStopOnlyAtMonosProcessStart()
+		{
+			using (App app = new App())
+			{
+				foreach (string sItem in new string[] { "mnitOnlineHelp", "mnitUpdateAvailable" })
+					Assert.IsType<Win32Exception>(Record.Exception(() => app.Click(sItem)).GetBaseException());
+				Assert.False(app.Closed);
+			}
 		}
 	}
 }
