@@ -29,7 +29,7 @@ namespace PixClip.Tests
 		/// <summary>
 		/// Starts with no options stored (a first run) unless keepOptions is set.
 		/// </summary>
-		public App(bool keepOptions = false, string status = "")
+		public App(bool keepOptions = false)
 		{
 			if (!keepOptions)
 				Registry.CurrentUser.DeleteSubKeyTree(@"Software\PixClip", false);
@@ -40,7 +40,7 @@ namespace PixClip.Tests
 			{
 				try
 				{
-					form = new MainForm(status);
+					form = new MainForm("");
 					form.Load += (s, e) => loaded.Set();
 					Application.Run(form);
 				}
@@ -89,7 +89,7 @@ namespace PixClip.Tests
 		/// <summary>Calls one of the form's own private handlers, on its thread.</summary>
 		public void Call(string method, params object[] arguments)
 		{
-			On(() => { Form.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, arguments); });
+			On(() => { Method(Form, method, arguments); });
 		}
 
 		/// <summary>True while the tray menu is attached to the icon.</summary>
@@ -106,6 +106,12 @@ namespace PixClip.Tests
 		public static T Field<T>(object owner, string field)
 		{
 			return (T) owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+		}
+
+		/// <summary>Calls a non-public method, such as a control's own handler.</summary>
+		public static void Method(object owner, string method, params object[] arguments)
+		{
+			owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, arguments);
 		}
 
 		public static void WaitFor(Func<bool> condition, int milliseconds = 15000)

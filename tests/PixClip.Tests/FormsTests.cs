@@ -43,12 +43,10 @@ namespace PixClip.Tests
 				{
 					HScrollBar trkOpacity = Control<HScrollBar>(frmOptions, "trkOpacity");
 					trkOpacity.Value = 40;
-					frmOptions.GetType().GetMethod("trkOpacity_Scroll", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-						.Invoke(frmOptions, new object[] { trkOpacity, new ScrollEventArgs(ScrollEventType.EndScroll, 40) });
+					App.Method(frmOptions, "trkOpacity_Scroll", trkOpacity, new ScrollEventArgs(ScrollEventType.EndScroll, 40));
 					HScrollBar trkImageQuality = Control<HScrollBar>(frmOptions, "trkImageQuality");
 					trkImageQuality.Value = 60;
-					frmOptions.GetType().GetMethod("trkImageQuality_Scroll", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-						.Invoke(frmOptions, new object[] { trkImageQuality, new ScrollEventArgs(ScrollEventType.EndScroll, 60) });
+					App.Method(frmOptions, "trkImageQuality_Scroll", trkImageQuality, new ScrollEventArgs(ScrollEventType.EndScroll, 60));
 					Control<ComboBox>(frmOptions, "cmbTiffCompressionMethod").SelectedItem = "CCITT4";
 					Control<NumericUpDown>(frmOptions, "nudDelayedCaptureTime").Value = 9;
 					Control<TextBox>(frmOptions, "tbFileNamePrefix").Text = "shot";
@@ -70,8 +68,7 @@ namespace PixClip.Tests
 					TextBox tbKey = Control<TextBox>(frmOptions, "tbShortcutOpenCanvasKey");
 					tbKey.Text = "Q";
 					tbKey.Select(0, 0);
-					typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-						.Invoke(tbKey, new object[] { System.EventArgs.Empty });
+					App.Method(tbKey, "OnClick", System.EventArgs.Empty);
 					return tbKey.SelectionLength;
 				}));
 
