@@ -8,11 +8,6 @@ namespace PixClip.Tests
 	{
 		private const string sRunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
 
-		private static T Control<T>(Form form, string name)
-		{
-			return App.Field<T>(form, name);
-		}
-
 		[Fact]
 		public void AboutShowsVersionAndAuthorAndCloses()
 		{
@@ -21,11 +16,11 @@ namespace PixClip.Tests
 				app.Click("mnitShowAbout");
 				Form frmAbout = app.Get<Form>("frmAbout");
 				Assert.True(app.On(() => frmAbout.Visible));
-				Assert.Equal("Version: v0.04a", app.On(() => Control<Label>(frmAbout, "lblVersion").Text));
-				Assert.Equal("John Sample", app.On(() => Control<Label>(frmAbout, "lblAuthor").Text));
+				Assert.Equal("Version: v0.04a", app.On(() => App.Field<Label>(frmAbout, "lblVersion").Text));
+				Assert.Equal("John Sample", app.On(() => App.Field<Label>(frmAbout, "lblAuthor").Text));
 				Assert.False(app.TrayMenuBack);
 
-				app.On(() => Control<Button>(frmAbout, "btClose").PerformClick());
+				app.On(() => App.Field<Button>(frmAbout, "btClose").PerformClick());
 				Assert.False(app.Form.bAboutFormVisible);
 				Assert.True(app.TrayMenuBack);
 				App.WaitFor(() => app.On(() => frmAbout.IsDisposed));
@@ -41,38 +36,38 @@ namespace PixClip.Tests
 				Form frmOptions = app.Get<Form>("frmOptions");
 				app.On(() =>
 				{
-					HScrollBar trkOpacity = Control<HScrollBar>(frmOptions, "trkOpacity");
+					HScrollBar trkOpacity = App.Field<HScrollBar>(frmOptions, "trkOpacity");
 					trkOpacity.Value = 40;
 					App.Method(frmOptions, "trkOpacity_Scroll", trkOpacity, new ScrollEventArgs(ScrollEventType.EndScroll, 40));
-					HScrollBar trkImageQuality = Control<HScrollBar>(frmOptions, "trkImageQuality");
+					HScrollBar trkImageQuality = App.Field<HScrollBar>(frmOptions, "trkImageQuality");
 					trkImageQuality.Value = 60;
 					App.Method(frmOptions, "trkImageQuality_Scroll", trkImageQuality, new ScrollEventArgs(ScrollEventType.EndScroll, 60));
-					Control<ComboBox>(frmOptions, "cmbTiffCompressionMethod").SelectedItem = "CCITT4";
-					Control<NumericUpDown>(frmOptions, "nudDelayedCaptureTime").Value = 9;
-					Control<TextBox>(frmOptions, "tbFileNamePrefix").Text = "shot";
-					Control<ComboBox>(frmOptions, "cmbFileNameProperty").SelectedIndex = 4;
-					Control<TextBox>(frmOptions, "tbFileNameSuffix").Text = "_b";
-					Control<CheckBox>(frmOptions, "cbUseShortcutOpenCanvas").Checked = true;
-					Control<ComboBox>(frmOptions, "cmbShortcutOpenCanvasModifier").SelectedItem = "Control";
-					Control<TextBox>(frmOptions, "tbShortcutOpenCanvasKey").Text = "Q";
+					App.Field<ComboBox>(frmOptions, "cmbTiffCompressionMethod").SelectedItem = "CCITT4";
+					App.Field<NumericUpDown>(frmOptions, "nudDelayedCaptureTime").Value = 9;
+					App.Field<TextBox>(frmOptions, "tbFileNamePrefix").Text = "shot";
+					App.Field<ComboBox>(frmOptions, "cmbFileNameProperty").SelectedIndex = 4;
+					App.Field<TextBox>(frmOptions, "tbFileNameSuffix").Text = "_b";
+					App.Field<CheckBox>(frmOptions, "cbUseShortcutOpenCanvas").Checked = true;
+					App.Field<ComboBox>(frmOptions, "cmbShortcutOpenCanvasModifier").SelectedItem = "Control";
+					App.Field<TextBox>(frmOptions, "tbShortcutOpenCanvasKey").Text = "Q";
 					// Clearing the key box keeps the key.
-					Control<TextBox>(frmOptions, "tbShortcutOpenCanvasKey").Text = "";
-					Control<TextBox>(frmOptions, "tbShortcutRecaptureLastKey").Text = "7";
+					App.Field<TextBox>(frmOptions, "tbShortcutOpenCanvasKey").Text = "";
+					App.Field<TextBox>(frmOptions, "tbShortcutRecaptureLastKey").Text = "7";
 				});
-				Assert.Equal("shot320x240_b.jpg", app.On(() => Control<Label>(frmOptions, "lblFileNameExample").Text));
+				Assert.Equal("shot320x240_b.jpg", app.On(() => App.Field<Label>(frmOptions, "lblFileNameExample").Text));
 				Assert.Equal(Keys.Q, app.Form.kShortcutOpenCanvasKey);
 
 				// A click in the key box selects its key, ready to be typed over.
 				Assert.Equal(1, app.On(() =>
 				{
-					TextBox tbKey = Control<TextBox>(frmOptions, "tbShortcutOpenCanvasKey");
+					TextBox tbKey = App.Field<TextBox>(frmOptions, "tbShortcutOpenCanvasKey");
 					tbKey.Text = "Q";
 					tbKey.Select(0, 0);
 					App.Method(tbKey, "OnClick", System.EventArgs.Empty);
 					return tbKey.SelectionLength;
 				}));
 
-				app.On(() => Control<Button>(frmOptions, "btClose").PerformClick());
+				app.On(() => App.Field<Button>(frmOptions, "btClose").PerformClick());
 				Assert.True(app.TrayMenuBack);
 				App.WaitFor(() => app.On(() => frmOptions.IsDisposed));
 				RegistryKey rkeyPrefs = Registry.CurrentUser.OpenSubKey(@"Software\PixClip");
@@ -97,7 +92,7 @@ namespace PixClip.Tests
 			{
 				app.Click("mnitShowOptions");
 				Form frmOptions = app.Get<Form>("frmOptions");
-				CheckBox cbRunOnStartup = app.On(() => Control<CheckBox>(frmOptions, "cbRunOnStartup"));
+				CheckBox cbRunOnStartup = app.On(() => App.Field<CheckBox>(frmOptions, "cbRunOnStartup"));
 				Assert.True(app.On(() => cbRunOnStartup.Checked));
 
 				app.On(() => cbRunOnStartup.Checked = false);
