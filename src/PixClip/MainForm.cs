@@ -1192,6 +1192,7 @@ namespace PixClip
 														   Cursor.Current.Size.Width,
 														   Cursor.Current.Size.Height));
 			grfClip.Dispose();
+			bmpClip = bmpWholeScreen;
 			bInhibitClipboardAlert = true;
 			bJustClipped = true;
 			Clipboard.SetDataObject(bmpWholeScreen, true);
@@ -1208,6 +1209,9 @@ namespace PixClip
 			IDataObject iDataObject = Clipboard.GetDataObject();
 			if (iDataObject.GetDataPresent(DataFormats.Bitmap))
 			{
+				// The image saved is the one on the clipboard now, which may come from another
+				// program while no alert has read it.
+				bmpClip = (Bitmap) iDataObject.GetData(typeof(System.Drawing.Bitmap));
 				// The index is 1-based into the filter list, so the default of 2 is the Jpg entry.
 				sfdImage.FilterIndex = iSaveAsType;
 				string sTimeStamp = "";

@@ -88,7 +88,7 @@ namespace PixClip.Tests
 		}
 
 		[Fact]
-		public void CaptureEntireScreenEnablesSave()
+		public void CaptureEntireScreenEnablesSaveOfTheScreen()
 		{
 			using (App app = new App())
 			{
@@ -97,6 +97,8 @@ namespace PixClip.Tests
 					App.Field<ToolStripMenuItem>(app.Form, "mnitCaptureScreen").PerformClick();
 					return App.Field<ToolStripMenuItem>(app.Form, "mnitSaveImage").Enabled;
 				}));
+				// The screen is the clip that "Save image..." saves.
+				Assert.Equal(Screen.PrimaryScreen.Bounds.Size, app.Get<Bitmap>("bmpClip")?.Size);
 			}
 		}
 
