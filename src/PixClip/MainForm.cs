@@ -743,9 +743,8 @@ namespace PixClip
 				if (bDelayedCapture)
 				{
 					ShowDelayCounterForm();
-					// The delayed clip runs on its own thread so the UI stays responsive during
-					// the wait. The thread must be STA because Clipboard.SetDataObject throws on
-					// an MTA thread.
+					// The delayed clip waits on its own thread so the UI stays responsive during
+					// the wait.
 					Thread thrDelayedClip = new Thread(new ThreadStart(DelayedClip));
 					thrDelayedClip.SetApartmentState (ApartmentState.STA);
 					thrDelayedClip.Start();
@@ -1173,7 +1172,8 @@ namespace PixClip
 			// Cleared before clipping so the next mouse up on the canvas captures at once instead
 			// of starting another countdown.
 			bDelayedCapture = false;
-			ClipImage();
+			// The clip sets the menu, the tray and the clip state, so it is taken on the UI thread.
+			Invoke(new MethodInvoker(ClipImage));
 		}
 
 		/// <summary>

@@ -109,6 +109,9 @@ namespace PixClip.Tests
 			using (App app = new App())
 			{
 				app.On(() => app.Form.iDelayedCaptureTime = 1);
+				// The clip sets the tray menu's items on the UI thread, not on the thread that waits.
+				bool bMenuSetOffUiThread = false;
+				app.On(() => app.Item("mnitSaveImage").EnabledChanged += (s, e) => bMenuSetOffUiThread |= app.Form.InvokeRequired);
 				app.Click("mnitDelayedCapture");
 				Assert.False(app.TrayMenuBack);
 				Drag(app);
@@ -119,6 +122,7 @@ namespace PixClip.Tests
 				// The clip's last step gives the tray menu back.
 				App.WaitFor(() => app.TrayMenuBack);
 				SameColour(Color.Red, app.Get<Bitmap>("bmpClip").GetPixel(30, 20));
+				Assert.False(bMenuSetOffUiThread);
 			}
 		}
 	}
