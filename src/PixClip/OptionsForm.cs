@@ -909,6 +909,9 @@ namespace PixClip
 				}
 				this.cbRunOnStartup.Checked = true;
 			}
+			else
+				this.cbRunOnStartup.Checked = false;
+			rk.Close();
 		}
 
 		// occurs when the form is loaded

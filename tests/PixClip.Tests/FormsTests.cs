@@ -97,6 +97,13 @@ namespace PixClip.Tests
 
 				app.On(() => cbRunOnStartup.Checked = false);
 				Assert.Null(Registry.CurrentUser.OpenSubKey(sRunKey).GetValue("PixClip"));
+
+				// Opened again without the Run value, the box shows it unchecked.
+				app.Click("mnitShowOptions");
+				app.Click("mnitShowOptions");
+				frmOptions = app.Get<Form>("frmOptions");
+				cbRunOnStartup = app.On(() => App.Field<CheckBox>(frmOptions, "cbRunOnStartup"));
+				Assert.False(app.On(() => cbRunOnStartup.Checked));
 				app.On(() => cbRunOnStartup.Checked = true);
 				Assert.Equal(Application.ExecutablePath, Registry.CurrentUser.OpenSubKey(sRunKey).GetValue("PixClip"));
 			}
