@@ -716,7 +716,7 @@ namespace PixClip
 			if (e.Button == MouseButtons.Left && !bOpening && !bClosing)
 			{	// If not opening or closing, will start the mouse selection
 				bSelecting = true;
-				pStart = Control.MousePosition;
+				pStart = PointToClient(Control.MousePosition);
 			}
 			else if (bSelecting)
 			{	// Any other click will unset the selection
@@ -1137,8 +1137,8 @@ namespace PixClip
 			bmpWholeDesktop.Dispose();
 			if (bCapturePointer)
 				Cursors.Default.Draw(grfClip,
-									 new Rectangle(Cursor.Position.X - iLeft - Cursor.Current.HotSpot.X,
-												   Cursor.Position.Y - iTop - Cursor.Current.HotSpot.Y,
+									 new Rectangle(Cursor.Position.X - rectScreen.X - iLeft - Cursor.Current.HotSpot.X,
+												   Cursor.Position.Y - rectScreen.Y - iTop - Cursor.Current.HotSpot.Y,
 												   Cursors.Default.Size.Width,
 												   Cursors.Default.Size.Height));
 			grfClip.Dispose();
@@ -1187,8 +1187,8 @@ namespace PixClip
 			Graphics grfClip = Graphics.FromImage(bmpWholeScreen);
 			grfClip.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
 			if (bCapturePointer)
-				Cursor.Current.Draw(grfClip, new Rectangle(Cursor.Position.X,
-														   Cursor.Position.Y,
+				Cursor.Current.Draw(grfClip, new Rectangle(Cursor.Position.X - rectScreen.X,
+														   Cursor.Position.Y - rectScreen.Y,
 														   Cursor.Current.Size.Width,
 														   Cursor.Current.Size.Height));
 			grfClip.Dispose();

@@ -54,8 +54,8 @@ namespace PixClip
             // set interpolation properties
             grpDesktopCanvas.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
 
-            // fill background
-            grpDesktopCanvas.FillRectangle(System.Drawing.SystemBrushes.Desktop, rAllScreen);
+            // fill background, in bitmap coordinates
+            grpDesktopCanvas.FillRectangle(System.Drawing.SystemBrushes.Desktop, new Rectangle(Point.Empty, rAllScreen.Size));
 
 
             // create graphics handle based on the newly created bitmap object

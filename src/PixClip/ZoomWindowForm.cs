@@ -107,8 +107,8 @@ namespace PixClip
 			// get cursor position
 			Point ptCursor = Control.MousePosition;
 
-            // capture current selection area
-            Rectangle rectBounds = frmOwner.rectSelection;
+            // capture current selection area, in screen coordinates like the pointer
+            Rectangle rectBounds = frmOwner.RectangleToScreen(frmOwner.rectSelection);
 
             // set interpolation mode to prevent image smoothing
             e.Graphics.InterpolationMode = InterpolationMode.NearestNeighbor;
