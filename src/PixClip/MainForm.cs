@@ -671,6 +671,8 @@ namespace PixClip
 							mnitSaveImage.Enabled = false;
 						}
 					}
+					else if (bInhibitClipboardAlert)
+						bJustClipped = false;	// The inhibit flag has already caught this program's own image
 					// Every WM_DRAWCLIPBOARD is passed to the next viewer, even when alerts are
 					// off or inhibited. Other programs further along the clipboard viewer chain
 					// depend on this.
@@ -1143,8 +1145,8 @@ namespace PixClip
 												   Cursors.Default.Size.Height));
 			grfClip.Dispose();
 			// Both flags stop the clipboard monitor from alerting about this program's own image.
-			// The inhibit flag covers a notification handled while it is set. bJustClipped
-			// swallows the first one handled after that.
+			// The inhibit flag covers a notification handled while it is set, and clears
+			// bJustClipped. Otherwise bJustClipped swallows the first one handled after that.
 			bInhibitClipboardAlert = true;
 			bJustClipped = true;	// Prevents the clipboard monitor from reporting the image this program has just placed on the clipboard as a new one
 			// The true argument keeps the image on the clipboard after this process exits.
