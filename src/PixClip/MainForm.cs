@@ -1483,7 +1483,9 @@ namespace PixClip
 			{
 				RegistryKey rkeyApplicationsAtStartup = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true);
 				rkeyApplicationsAtStartup.SetValue("PixClip", Application.ExecutablePath, RegistryValueKind.String);
+				rkeyApplicationsAtStartup.Close();
 			}
+			rkeyPrefs.Close();
 		}
 
 		public void SaveOptions()
@@ -1538,6 +1540,7 @@ namespace PixClip
 			if ((int) rkeyPrefs.GetValue("TiffCompressionMethod", 999) != 999)
 				rkeyPrefs.DeleteValue("TiffCompressionMethod");
 			rkeyPrefs.SetValue("SaveAsType", iSaveAsType, RegistryValueKind.DWord);
+			rkeyPrefs.Close();
 			// Saving also applies hotkey changes. In MainForm_Closing, UnsetKeyboardShortcuts runs
 			// after this, so the hotkeys are released on exit.
 			if (bUseShortcutOpenCanvas == true || bUseShortcutRecaptureLast == true || bUseShortcutDelayedCapture == true)

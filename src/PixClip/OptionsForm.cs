@@ -1003,6 +1003,7 @@ namespace PixClip
 				// Passing false means no exception is thrown when the value is already absent.
 				rk.DeleteValue("PixClip", false);
 			}
+			rk.Close();
 		}
 
 		// occurs when the capture pointer checkbox is changed
