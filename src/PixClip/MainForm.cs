@@ -1260,6 +1260,7 @@ namespace PixClip
 			// desktop while the rest stays dimmed.
 			pevCanvas.Graphics.FillRectangle(sldBrush, rectSelection);
 			pevCanvas.Graphics.DrawRectangle(Pens.Black, rectSelection);
+			sldBrush.Dispose();
 
 			// Display dimensions of selection
 			if (bDisplaySelectionDimensions)
@@ -1294,6 +1295,8 @@ namespace PixClip
 											  sfTextFormatting);
 				// Resets the transform so later drawing with this Graphics is not rotated.
 				pevCanvas.Graphics.ResetTransform();
+				sfTextFormatting.Dispose();
+				fntNormal.Dispose();
 			}
 			
 			GC.Collect();
@@ -1317,7 +1320,7 @@ namespace PixClip
 			ptTitleLabel = new Point(30, rectScreen.Height - 80);
 			pevCanvas.Graphics.DrawString(sMainCaption,
 										  fntNormal,
-										  new System.Drawing.SolidBrush(System.Drawing.Color.Black),
+										  System.Drawing.Brushes.Black,
 										  30,
 										  rectScreen.Height - 80);
 			fntNormal.Dispose();

@@ -279,6 +279,7 @@ namespace PixClip
 				{
 					components.Dispose();
 				}
+				tmrRefresh.Dispose();
 			}
 			base.Dispose( disposing );
         }
