@@ -1069,12 +1069,10 @@ namespace PixClip
 
 		public void UnsetKeyboardShortcuts()
 		{
-			if (bUseShortcutOpenCanvas == true)
-				User.UnregisterHotKey(this.Handle, HOTKEY_OPEN_CANVAS);
-			if (bUseShortcutRecaptureLast == true)
-				User.UnregisterHotKey(this.Handle, HOTKEY_RECAPTURE_LAST);
-			if (bUseShortcutDelayedCapture == true)
-				User.UnregisterHotKey(this.Handle, HOTKEY_CAPTURE_DELAYED);
+			// Every hotkey is released, also one whose use the options have just turned off.
+			User.UnregisterHotKey(this.Handle, HOTKEY_OPEN_CANVAS);
+			User.UnregisterHotKey(this.Handle, HOTKEY_RECAPTURE_LAST);
+			User.UnregisterHotKey(this.Handle, HOTKEY_CAPTURE_DELAYED);
 		}
 		
 		public void SetSelectionCoordinates()
@@ -1544,12 +1542,12 @@ namespace PixClip
 				rkeyPrefs.DeleteValue("TiffCompressionMethod");
 			rkeyPrefs.SetValue("SaveAsType", iSaveAsType, RegistryValueKind.DWord);
 			rkeyPrefs.Close();
-			// Saving also applies hotkey changes. In MainForm_Closing, UnsetKeyboardShortcuts runs
-			// after this, so the hotkeys are released on exit.
+			// Saving also applies hotkey changes: the old hotkeys are released, then the ones in use
+			// are registered. In MainForm_Closing, UnsetKeyboardShortcuts runs after this, so the
+			// hotkeys are released on exit.
+			UnsetKeyboardShortcuts();
 			if (bUseShortcutOpenCanvas == true || bUseShortcutRecaptureLast == true || bUseShortcutDelayedCapture == true)
 				SetKeyboardShortcuts();
-			else
-				UnsetKeyboardShortcuts();
 		}
 		#endregion
 	}

@@ -35,6 +35,17 @@ namespace PixClip.Tests
 				Run("xdotool key alt+x");
 				App.WaitFor(() => app.Get<Bitmap>("bmpClip") != null);
 
+				// Turned off in the options, which saves them, the recapture hotkey is released.
+				app.On(() =>
+				{
+					app.Form.bUseShortcutRecaptureLast = false;
+					app.Form.SaveOptions();
+				});
+				Bitmap bmpClip = app.Get<Bitmap>("bmpClip");
+				Run("xdotool key alt+x");
+				Thread.Sleep(1000);
+				Assert.Same(bmpClip, app.Get<Bitmap>("bmpClip"));
+
 				app.On(() => app.Form.UnsetKeyboardShortcuts());
 				Run("xdotool key alt+z");
 				Thread.Sleep(1000);
