@@ -1382,10 +1382,10 @@ namespace PixClip
 				// minor and a one-letter revision. For example, "0.05b" gives major 0, minor 5 and
 				// revision 'b', which is newer than 0.04a. A reply that is too short or not
 				// numeric throws, and the empty catch leaves bUpdateAvailable as it was.
-				int iPM = System.Int32.Parse(onlineVersionFull.Substring(0, 1));
-				int iPm = System.Int32.Parse(onlineVersionFull.Substring(2, 2));
-				string sPr = onlineVersionFull.Substring(4, 1);
-				if (iPM > iMajor || (iPM == iMajor && iPm > iMinor) || (iPM == iMajor && iPm == iMinor && sPr[0] > sRevision[0]))
+				int iOnlineMajor = System.Int32.Parse(onlineVersionFull.Substring(0, 1));
+				int iOnlineMinor = System.Int32.Parse(onlineVersionFull.Substring(2, 2));
+				string sOnlineRevision = onlineVersionFull.Substring(4, 1);
+				if (iOnlineMajor > iMajor || (iOnlineMajor == iMajor && iOnlineMinor > iMinor) || (iOnlineMajor == iMajor && iOnlineMinor == iMinor && sOnlineRevision[0] > sRevision[0]))
 				{
 					bUpdateAvailable = true;
 				}
