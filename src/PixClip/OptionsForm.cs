@@ -776,8 +776,8 @@ namespace PixClip
 			this.tbShortcutOpenCanvasKey.Text = "Z";
 			this.tbShortcutOpenCanvasKey.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
 			this.tbShortcutOpenCanvasKey.TextChanged += new System.EventHandler(this.tbShortcutOpenCanvasKey_TextChanged);
-			this.tbShortcutOpenCanvasKey.Enter += new System.EventHandler(this.tbKeyboardShortcutKey_Enter);
-			this.tbShortcutOpenCanvasKey.Click += new System.EventHandler(this.tbKeyboardShortcutKey_Click);
+			this.tbShortcutOpenCanvasKey.Enter += new System.EventHandler(this.tbShortcutOpenCanvasKey_Enter);
+			this.tbShortcutOpenCanvasKey.Click += new System.EventHandler(this.tbShortcutOpenCanvasKey_Click);
 			// 
 			// lblShortcutOpenCanvasPlus
 			// 
@@ -1043,14 +1043,14 @@ namespace PixClip
 		}
 
 		// selects the keyboard shortcut key textbox
-		private void tbKeyboardShortcutKey_Enter(object sender, System.EventArgs e)
+		private void tbShortcutOpenCanvasKey_Enter(object sender, System.EventArgs e)
 		{
 			this.tbShortcutOpenCanvasKey.SelectionStart = 0;
 			this.tbShortcutOpenCanvasKey.SelectionLength = this.tbShortcutOpenCanvasKey.Text.Length;
 		}
 
 		// selects the keyboard shortcut key textbox
-		private void tbKeyboardShortcutKey_Click(object sender, System.EventArgs e)
+		private void tbShortcutOpenCanvasKey_Click(object sender, System.EventArgs e)
 		{
 			this.tbShortcutOpenCanvasKey.SelectionStart = 0;
 			this.tbShortcutOpenCanvasKey.SelectionLength = this.tbShortcutOpenCanvasKey.Text.Length;
