@@ -446,7 +446,7 @@ namespace PixClip
 				// The optional first argument is a status word. "update" and "install" choose the
 				// startup balloon text.
 				if (Environment.GetCommandLineArgs().Length > 1)
-					Application.Run(new MainForm(Environment.GetCommandLineArgs()[1].ToString()));
+					Application.Run(new MainForm(Environment.GetCommandLineArgs()[1]));
 				else
 					Application.Run(new MainForm(@""));
 			}
@@ -1276,7 +1276,7 @@ namespace PixClip
 									  Color.Black,
 									  tf);
 				// Vertical dimension
-				pevCanvas.Graphics.RotateTransform((float) 270.0, System.Drawing.Drawing2D.MatrixOrder.Append);
+				pevCanvas.Graphics.RotateTransform(270f, System.Drawing.Drawing2D.MatrixOrder.Append);
 				pevCanvas.Graphics.TranslateTransform((rectSelection.X - 20),
 													  (rectSelection.Y + rectSelection.Height),
 													  System.Drawing.Drawing2D.MatrixOrder.Append);

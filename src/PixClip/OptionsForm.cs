@@ -1212,16 +1212,13 @@ namespace PixClip
 			switch (cmbFileNameProperty.SelectedIndex)
 			{
 				case 1:
-					DateTime dt = DateTime.Now;
-					datePart = dt.ToString("yyyyMMddHHmm");
+					datePart = DateTime.Now.ToString("yyyyMMddHHmm");
 					break;
 				case 2:
-					DateTime d = DateTime.Now;
-					datePart = d.ToString("yyyyMMdd");
+					datePart = DateTime.Now.ToString("yyyyMMdd");
 					break;
 				case 3:
-					DateTime t = DateTime.Now;
-					datePart = t.ToString("HHmm");
+					datePart = DateTime.Now.ToString("HHmm");
 					break;
 				case 4:
 					datePart = "320x240";

@@ -49,7 +49,7 @@ namespace PixClip
 
             // create resulting bitmap with the dimensions of the rectangle fitting all monitors
             Bitmap bmpDesktop = new Bitmap(rAllScreen.Width, rAllScreen.Height);
-            Graphics grpDesktopCanvas = Graphics.FromImage((Image)bmpDesktop);
+            Graphics grpDesktopCanvas = Graphics.FromImage(bmpDesktop);
 
             // set interpolation properties
             grpDesktopCanvas.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
@@ -83,8 +83,7 @@ namespace PixClip
                 {
                     // A failed copy is only traced. That monitor's area keeps what was drawn
                     // before, and the loop continues with the next monitor.
-                    Win32Exception exTmp = new Win32Exception();
-                    Trace.WriteLine(exTmp);
+                    Trace.WriteLine(new Win32Exception());
                 }
 
                 // clean up
@@ -125,7 +124,7 @@ namespace PixClip
             Bitmap bmpTrimmed = new Bitmap(rTrimmed.Width, rTrimmed.Height);
 
 			// create graphics object holding our bitmap
-			Graphics grpTrimmed = Graphics.FromImage((Image)bmpTrimmed);
+			Graphics grpTrimmed = Graphics.FromImage(bmpTrimmed);
 
 
             // set smoothing and interpolation properties
